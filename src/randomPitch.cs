@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Varies pitch by up to 10% either way so repeated sounds differ.
+/// </summary>
+public class randomPitch : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        AudioSource a = GetComponent<AudioSource>();
+        float i = UnityEngine.Random.Range(.9f, 1.1f);
+        a.pitch = i;
+    }
+}
