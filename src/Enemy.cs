@@ -55,8 +55,12 @@ public class Enemy : MonoBehaviour
                 top.color = new Color(.9f, .9f, .9f, 1);
                 bottom.color = new Color(1, 1, 1, 1);
                 await Task.Delay(50);
-                top.color = topColor;
-                bottom.color = bottomColor;
+                // Touching the player or a scene reload may have destroyed the enemy meanwhile.
+                if (top != null && bottom != null)
+                {
+                    top.color = topColor;
+                    bottom.color = bottomColor;
+                }
             }
         }
     }

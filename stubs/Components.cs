@@ -44,7 +44,13 @@ public class Animator : Behaviour
 
 public class SpriteRenderer : Behaviour
 {
-    public Color color = new(1, 1, 1, 1);
+    Color shown = new(1, 1, 1, 1);
+
+    public Color color
+    {
+        get => shown;
+        set => shown = destroyed ? throw new System.ObjectDisposedException(nameof(SpriteRenderer)) : value;
+    }
 }
 
 public class ParticleSystem : Component

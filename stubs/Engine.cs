@@ -1,7 +1,10 @@
 // Stand-in for the Unity engine: the frame loop that the host runs, time, input and saved values.
+using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine;
@@ -15,11 +18,14 @@ public static class Engine
     internal static HashSet<GameObject> doomed = new();
     static HashSet<(BoxCollider2D, BoxCollider2D)> touching = new();
     static float unstepped;
+    static readonly FrameContext context = new();
 
     static IEnumerable<T> Enabled<T>() where T : Behaviour => Object.FindObjectsOfType<T>().Where(b => b.enabled);
 
     public static void RunFrame()
     {
+        SynchronizationContext.SetSynchronizationContext(context);
+        context.RunPosted();
         Input.NextFrame();
         foreach (Behaviour behaviour in Enabled<Behaviour>().Where(b => !b.started))
         {
@@ -31,9 +37,19 @@ public static class Engine
             Step();
         }
         Call("Update");
-        objects.RemoveAll(o => doomed.Any(d => o.transform.Within(d.transform)));
+        Remove(o => doomed.Any(d => o.transform.Within(d.transform)));
         doomed.Clear();
         SceneManager.LoadAsked();
+    }
+
+    internal static void Remove(Predicate<GameObject> gone)
+    {
+        foreach (GameObject obj in objects.FindAll(gone))
+        {
+            obj.destroyed = true;
+            obj.components.ForEach(c => c.destroyed = true);
+        }
+        objects.RemoveAll(o => o.destroyed);
     }
 
     static void Call(string method)
@@ -74,6 +90,25 @@ public static class Engine
     {
         bool trigger = mine.isTrigger || other.isTrigger;
         mine.gameObject.SendMessage((trigger ? "OnTrigger" : "OnCollision") + phase + "2D", trigger ? other : new Collision2D { gameObject = other.gameObject });
+    }
+}
+
+/// <summary>
+/// As in Unity, what an await in a script hands back runs on the frame's thread, at the start of
+/// the next frame.
+/// </summary>
+class FrameContext : SynchronizationContext
+{
+    readonly ConcurrentQueue<(SendOrPostCallback, object)> posted = new();
+
+    public override void Post(SendOrPostCallback callback, object state) => posted.Enqueue((callback, state));
+
+    internal void RunPosted()
+    {
+        while (posted.TryDequeue(out var post))
+        {
+            post.Item1(post.Item2);
+        }
     }
 }
 

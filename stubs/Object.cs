@@ -5,9 +5,17 @@ using System.Reflection;
 
 namespace UnityEngine;
 
+#pragma warning disable CS0660, CS0661 // Equals stays the reference's, as in Unity.
 public class Object
 {
     const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    internal bool destroyed;
+
+    /// <summary>
+    /// As in Unity, a destroyed object equals null.
+    /// </summary>
+    public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
+    public static bool operator !=(Object a, Object b) => !(a == b);
 
     /// <summary>
     /// Copies the original with its children; fields that pointed at the original's parts point at
@@ -129,7 +137,7 @@ public class Transform : Component
 
     public void SetParent(Transform parent) => this.parent = parent;
 
-    internal bool Within(Transform ancestor) => this == ancestor || (parent != null && parent.Within(ancestor));
+    internal bool Within(Transform ancestor) => ReferenceEquals(this, ancestor) || (parent is not null && parent.Within(ancestor));
 
     public Vector3 position
     {

@@ -66,7 +66,7 @@ namespace UnityEngine.SceneManagement
         {
             asked = null;
             active = index;
-            Engine.objects.Clear();
+            Engine.Remove(o => true);
             scenes[index].build();
         }
     }

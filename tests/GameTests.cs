@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -164,7 +165,11 @@ public class GameTests
         (pm.CoinCount, pm.currentHealth) = (2, 0);
         Assert.Contains("2 / score: 2 / highscore: 2 | game over shown", Play(""));
         Assert.Equal(0, Time.timeScale);
+        Find<Enemy>().hit();
         Play("click");
+        // The flash's 50 ms delay ends on the thread pool, which xunit's waiting threads would starve.
+        ThreadPool.SetMinThreads(8, 8);
+        Thread.Sleep(100);
         Assert.Contains("health 20 stamina 1.00 | 0 / score: 0 / highscore: 2 | game over hidden", Play(""));
         pm = Find<playerMovment>();
         (pm.CoinCount, pm.currentHealth) = (1, 0);
