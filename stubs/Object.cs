@@ -137,7 +137,7 @@ public class Transform : Component
 
     public void SetParent(Transform parent) => this.parent = parent;
 
-    internal bool Within(Transform ancestor) => ReferenceEquals(this, ancestor) || (parent is not null && parent.Within(ancestor));
+    internal bool Within(Transform ancestor) => this == ancestor || (parent != null && parent.Within(ancestor));
 
     public Vector3 position
     {
