@@ -38,7 +38,7 @@ public class PlayParticle : MonoBehaviour
     
     public void Create_Player()
     {
-        GameObject NewPlayer = Instantiate(player, this.transform.position, Quaternion.identity);
+        Instantiate(player, this.transform.position, Quaternion.identity);
         fakePlayer.enabled = false;
     }
 

@@ -10,7 +10,6 @@ public class randomPitch : MonoBehaviour
     void Start()
     {
         AudioSource a = GetComponent<AudioSource>();
-        float i = UnityEngine.Random.Range(.9f, 1.1f);
-        a.pitch = i;
+        a.pitch = UnityEngine.Random.Range(.9f, 1.1f);
     }
 }
