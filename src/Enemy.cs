@@ -65,10 +65,10 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    public void Die(bool shoudDropCoins) 
+    public void Die(bool shouldDropCoins) 
     {
         Instantiate(enemyDeath, transform.position, Quaternion.identity);
-        if (shoudDropCoins) 
+        if (shouldDropCoins) 
         {
             Instantiate(coin, transform.position, Quaternion.identity);
             playerMovment playerMovment = FindObjectOfType<playerMovment>();
