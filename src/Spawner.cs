@@ -19,9 +19,9 @@ public class Spawner : MonoBehaviour
         {
             // The int Range excludes the upper bound, so indices stay within the arrays; empty
             // arrays would throw.
-            int randomNum = UnityEngine.Random.Range(0, spawnSpots.Length);
+            int spotNum = UnityEngine.Random.Range(0, spawnSpots.Length);
             int enemyNum = UnityEngine.Random.Range(0, enemies.Length);
-            Instantiate(enemies[enemyNum], spawnSpots[randomNum].position, Quaternion.identity);
+            Instantiate(enemies[enemyNum], spawnSpots[spotNum].position, Quaternion.identity);
             timeBetweenSpawns = startTimeBetweenSpawns;
         }
         else
