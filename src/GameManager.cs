@@ -82,7 +82,7 @@ public class GameManager : MonoBehaviour
                 SceneManager.LoadScene(SceneManager.GetActiveScene().name);
             }
         }
-        score_text.SetText((pm.CoinCount).ToString());
+        score_text.SetText(pm.CoinCount.ToString());
         score_text_t.SetText("score: " + pm.CoinCount.ToString());
         // Reads the saved value every frame, so it reflects a save made by GameOver at once.
         high_score_text_t.SetText("highscore: " + PlayerPrefs.GetInt("highscore", 0).ToString());
