@@ -39,7 +39,7 @@ public class playerMovment : MonoBehaviour
     public float dashCooldown = 1f;
 
     private float dashCounter;
-    private float dashCooldCounter;
+    private float dashCooldownCounter;
 
     private float dashVisMax;
     private float dashVisTime;
@@ -95,7 +95,7 @@ public class playerMovment : MonoBehaviour
         }
         anim.SetBool("walking", walking);
         // A dash starts only when neither the dash nor its cooldown is running.
-        if (Input.GetKeyDown("space") && dashCooldCounter <= 0 && dashCounter <= 0) 
+        if (Input.GetKeyDown("space") && dashCooldownCounter <= 0 && dashCounter <= 0) 
         {
             activeMoveSpeed = dashSpeed;
             dashCounter = dashLength;
@@ -112,7 +112,7 @@ public class playerMovment : MonoBehaviour
             if (dashCounter <= 0) 
             {
                 activeMoveSpeed = moveSpeed;
-                dashCooldCounter = dashCooldown;
+                dashCooldownCounter = dashCooldown;
                 canDie = true;
                 boxCollider.enabled = true;
             }
@@ -126,9 +126,9 @@ public class playerMovment : MonoBehaviour
         {
             dashVisTime += Time.deltaTime;
         }
-        if (dashCooldCounter > 0) 
+        if (dashCooldownCounter > 0) 
         {
-            dashCooldCounter -= Time.deltaTime;
+            dashCooldownCounter -= Time.deltaTime;
             staminaBar.SetHealth(dashVisTime);
         }
 
